@@ -1,0 +1,148 @@
+using HutongGames.PlayMaker;
+
+using UnityEngine;
+using UnityEngine.Networking;
+
+using SimpleJSON;
+using System.Collections;
+
+namespace HutongGames.PlayMaker.Actions
+{    
+
+	/// <summary>
+	/// Rebuilds the button list under targetParent from a JSON array at inputUrl, then sends done,
+	/// or fail on a network error.
+	/// </summary>
+	[ActionCategory(ActionCategory.Web)]
+	public class GetJsonURL : FsmStateAction
+	{
+		public FsmString inputUrl;
+		public FsmString result;
+		public FsmEvent done;
+		public FsmEvent fail;
+		public PlayMakerHashTableProxy nameApp;
+		public PlayMakerHashTableProxy iconURL;
+
+		string appName;
+		string appID;
+		string appIcon;
+		
+		public FsmGameObject targetParent;
+		public FsmGameObject prefabButton;
+
+		
+		public override void OnEnter()
+		{
+			StartCoroutine( getURLJSON () );
+		}
+		
+
+
+		IEnumerator getURLJSON()
+		{
+
+
+
+			//Destroy All GameObjects
+			foreach (Transform child in targetParent.Value.transform) {
+				// Destroy is deferred to the end of the frame, so the old buttons still exist
+				// while this coroutine runs.
+				Object.Destroy (child.gameObject);
+			}
+
+
+			nameApp._hashTable.Clear ();
+
+			using (UnityWebRequest request = UnityWebRequest.Get( inputUrl.Value ))
+			{
+				yield return request.Send ();
+
+				if (request.isNetworkError) {
+					Debug.Log (request.error);
+					Fsm.Event (fail);
+				}else {
+
+					Debug.Log (request.downloadHandler.text);
+
+
+					var N = JSON.Parse (request.downloadHandler.text);
+
+
+					for (int i = 0; i < N.Count; i++) {
+					
+					
+						// SimpleJSON's ToString gives JSON text, so string values keep their
+						// surrounding quotes and those are stripped.
+						if (!string.IsNullOrEmpty (N [i] ["Name"].ToString ()) && !IsAppInstalled (N [i] ["Package"].ToString().Replace("\"", string.Empty))) {
+
+						GameObject go = Object.Instantiate (prefabButton.Value, targetParent.Value.transform);
+						go.transform.parent = targetParent.Value.transform;
+						go.GetComponent<PlayMakerFSM> ().FsmVariables.GetFsmString ("nme").Value = N [i] ["Name"].ToString().Replace("\"", string.Empty);
+						go.GetComponent<PlayMakerFSM> ().FsmVariables.GetFsmString ("des").Value = N [i] ["Description"].ToString().Replace("\"", string.Empty);
+						go.GetComponent<PlayMakerFSM> ().FsmVariables.GetFsmString ("ico").Value = N [i] ["Icon"].ToString().Replace("\"", string.Empty);
+							go.GetComponent<PlayMakerFSM> ().FsmVariables.GetFsmString ("pkg").Value = N [i] ["Package"].ToString().Replace("\"", string.Empty);
+						// Yielding a plain object waits one frame before the "y" events are sent
+						// to the new button and the parent.
+						yield return go;
+							go.GetComponent<PlayMakerFSM> ().SendEvent ("y");
+							targetParent.Value.GetComponent<PlayMakerFSM> ().SendEvent ("y");
+							
+						
+					}
+				}
+					// HTTP error statuses are not network errors, so their bodies are still parsed
+					// and still reach done.
+					Fsm.Event (done);
+			}
+			
+			
+			}
+
+		}
+
+
+
+
+		public bool IsAppInstalledIOS(string bundleID)
+		{
+
+			return UniClipboard.IsInstalledIOS (bundleID);
+
+
+
+		}
+
+
+
+		/// <summary>
+		/// Android only. Counts an app as installed when it has a launch intent; any exception is
+		/// logged and counts as not installed.
+		/// </summary>
+		public bool IsAppInstalled(string bundleID)
+		{
+            AndroidJavaClass up = new        AndroidJavaClass("com.unity3d.player.UnityPlayer");
+
+			AndroidJavaObject ca = up.GetStatic<AndroidJavaObject>("currentActivity");
+			AndroidJavaObject packageManager = ca.Call<AndroidJavaObject>("getPackageManager");
+			Debug.Log (" ********LaunchOtherApp ");
+			AndroidJavaObject launchIntent = null;
+			try
+			{
+				launchIntent = packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage",bundleID);
+			}catch(System.Exception e)
+			{
+				Debug.Log("exception"+e.Message);
+			}
+
+			if (launchIntent == null)
+			{
+				return false;
+			}
+            else
+                return true;
+            
+		}
+	}
+	
+	
+}

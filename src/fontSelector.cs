@@ -1,0 +1,84 @@
+using System;
+using System.ComponentModel;
+using System.Net;
+using UnityEngine;
+
+public class fontSelector : MonoBehaviour
+{
+	/// <summary>
+	/// This proxy stands in for android.app.Activity. onActivityResult only appends the request
+	/// code to textbox and logs it.
+	/// </summary>
+	private class OnActivityResultCallback : AndroidJavaProxy
+	{
+		public string textbox;
+
+		public OnActivityResultCallback()
+			: base("android.app.Activity")
+		{
+		}
+
+		protected void onActivityResult(int requestCode, int resultCode, AndroidJavaObject intent)
+		{
+			textbox += "onActivityResult: " + requestCode;
+			Debug.Log(textbox);
+		}
+	}
+
+	public string fontPath;
+
+	private void Start()
+	{
+	}
+
+	public void customFont()
+	{
+	}
+
+	public void openFont()
+	{
+		OnActivityResultCallback callback = new OnActivityResultCallback();
+		AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent");
+		AndroidJavaObject intent = new AndroidJavaObject("android.content.Intent");
+		intent.Call<AndroidJavaObject>("setAction", new object[1] { intentClass.GetStatic<string>("ACTION_GET_CONTENT") });
+		AndroidJavaObject uri = new AndroidJavaClass("android.net.Uri").CallStatic<AndroidJavaObject>("parse", new object[1] { "content://media/internal/images/media" });
+		intent.Call<AndroidJavaObject>("putExtra", new object[2]
+		{
+			intentClass.GetStatic<string>("EXTRA_STREAM"),
+			uri
+		});
+		intent.Call<AndroidJavaObject>("setType", new object[1] { "application/*" });
+		// UnityPlayer.currentActivity is the activity that the Unity player runs in.
+		AndroidJavaObject currentActivity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
+		AndroidJavaObject integerObject = new AndroidJavaObject("java.lang.Integer");
+		AndroidJavaObject activityClass = currentActivity.Call<AndroidJavaObject>("getClass");
+		while (activityClass == null)
+		{
+		}
+		// startActivityForResult is found by reflection on the current activity's class.
+		AndroidJavaObject method = activityClass.Call<AndroidJavaObject>("getMethod", "startActivityForResult", intentClass, integerObject);
+		while (method == null)
+		{
+		}
+		// Request code 1 is the number onActivityResult logs.
+		AndroidJavaObject result = method.Call<AndroidJavaObject>("invoke", callback, intent, 1);
+	}
+
+	private void DownloadFile()
+	{
+		WebClient webClient = new WebClient();
+		webClient.DownloadFileCompleted += DownloadFileCompleted;
+		webClient.DownloadFile("http://downloads.example/testing/addsoundv2.aar", Application.dataPath + "/addsoundv2.aar");
+	}
+
+	private void DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
+	{
+		if (e.Error == null)
+		{
+		}
+	}
+
+	private void Update()
+	{
+	}
+}
