@@ -38,6 +38,7 @@ public class addListImage : MonoBehaviour
     private void Start()
     {
         m_Thread = new Thread(Runnow);
+        m_Thread.Start();
     }
     void Runnow()
     {
