@@ -38,7 +38,8 @@ public class addListImage : MonoBehaviour
     private void Start()
     {
         m_Thread = new Thread(Runnow);
-        m_Thread.Start();
+        // StartCoroutine is main-thread only, so the frames are queued here rather than on m_Thread.
+        Runnow();
     }
     void Runnow()
     {

@@ -50,7 +50,7 @@ public class fontSelector : MonoBehaviour
 		intent.Call<AndroidJavaObject>("setType", new object[1] { "application/*" });
 		// UnityPlayer.currentActivity is the activity that the Unity player runs in.
 		AndroidJavaObject currentActivity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
-		AndroidJavaObject integerObject = new AndroidJavaObject("java.lang.Integer");
+		AndroidJavaObject integerObject = new AndroidJavaClass("java.lang.Integer").GetStatic<AndroidJavaObject>("TYPE");
 		AndroidJavaObject activityClass = currentActivity.Call<AndroidJavaObject>("getClass");
 		while (activityClass == null)
 		{
@@ -60,8 +60,8 @@ public class fontSelector : MonoBehaviour
 		while (method == null)
 		{
 		}
-		// Request code 1 is the number onActivityResult logs.
-		AndroidJavaObject result = method.Call<AndroidJavaObject>("invoke", callback, intent, 1);
+		// Request code 1 comes back to the activity's onActivityResult.
+		AndroidJavaObject result = method.Call<AndroidJavaObject>("invoke", currentActivity, intent, 1);
 	}
 
 	private void DownloadFile()

@@ -46,7 +46,7 @@ public class getlistFile : MonoBehaviour
 	private void gettingNow()
 	{
 		// This holds full paths, not bare file names.
-		listTexture = Directory.GetFiles(path);
+		listTexture = Directory.Exists(path) ? Directory.GetFiles(path) : new string[0];
 		Debug.Log(listTexture.Length);
 	}
 

@@ -52,6 +52,7 @@ public class myView : MonoBehaviour
     {
         bool tt = FsmVariables.GlobalVariables.GetFsmBool("square").Value;
         float tt2 = FsmVariables.GlobalVariables.GetFsmFloat("screen").Value;
+        if (rt) RenderTexture.ReleaseTemporary(rt);
         if (!tt)
         {
 
@@ -105,6 +106,7 @@ public class myView : MonoBehaviour
     {
         // Detaches the camera before a new texture takes over the preview and the video output.
         cam.targetTexture = null;
+        if (rt) RenderTexture.ReleaseTemporary(rt);
         bool tt = FsmVariables.GlobalVariables.GetFsmBool("square").Value;
         if (!tt)
         {

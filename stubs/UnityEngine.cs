@@ -193,7 +193,7 @@ namespace UnityEngine
         {
             components.Clear();
             destroys.Clear();
-            lock (coroutines) coroutines.Clear();
+            coroutines.Clear();
             Time.scaled = Time.unscaled = 0;
             Time.timeScale = 1;
         }
@@ -211,13 +211,9 @@ namespace UnityEngine
                 Send(component, "Start");
             }
             foreach (var component in components.ToList()) Send(component, "Update");
-            List<Coroutine> waiting;
-            lock (coroutines) waiting = coroutines.ToList();
-            foreach (var coroutine in waiting)
+            foreach (var coroutine in coroutines.ToList())
             {
-                bool removed;
-                lock (coroutines) removed = !coroutines.Contains(coroutine);
-                if (!removed && coroutine.frame < frameCount && !(coroutine.routine.Current is CustomYieldInstruction wait && wait.keepWaiting))
+                if (coroutines.Contains(coroutine) && coroutine.frame < frameCount && !(coroutine.routine.Current is CustomYieldInstruction wait && wait.keepWaiting))
                     if (!MoveNext(coroutine)) StopCoroutine(coroutine);
             }
             foreach (var obj in destroys.ToList())
@@ -236,18 +232,17 @@ namespace UnityEngine
             destroys.Clear();
         }
 
-        // The body runs at once up to its first yield; only then may a frame resume it (StartCoroutine is
-        // called from other threads too).
+        // The body runs at once up to its first yield; only then may a frame resume it.
         internal static Coroutine StartCoroutine(IEnumerator routine)
         {
             var coroutine = new Coroutine { routine = routine };
-            if (MoveNext(coroutine)) lock (coroutines) coroutines.Add(coroutine);
+            if (MoveNext(coroutine)) coroutines.Add(coroutine);
             return coroutine;
         }
 
         internal static void StopCoroutine(Coroutine coroutine)
         {
-            lock (coroutines) coroutines.Remove(coroutine);
+            coroutines.Remove(coroutine);
         }
 
         static bool MoveNext(Coroutine coroutine)
@@ -326,6 +321,7 @@ namespace UnityEngine
     {
         public bool autoGenerateMips, useMipMap;
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer) => new RenderTexture { width = width, height = height };
+        public static void ReleaseTemporary(RenderTexture temp) { }
     }
 
     public class Texture2D : Texture

@@ -153,12 +153,13 @@ public class JobTests
     }
 
     [Fact]
-    public void FilesListsFullPaths()
+    public void FilesListsFullPathsAndNoneForAMissingFolder()
     {
         string root = TempDir();
         File.WriteAllText(Path.Combine(root, "one.txt"), "");
         string output = Run("files", root);
         Assert.Contains("path: " + root + "/\nfile: " + root + "/one.txt", output);
+        Assert.StartsWith("0\npath: " + root + "/missing/\n", Run("files", root + "/missing"));
     }
 
     [Theory]
@@ -188,7 +189,8 @@ public class JobTests
 
     [Fact]
     public void OpenFontStartsTheFilePickerWithRequestCodeOne() =>
-        Assert.EndsWith("getMethod.invoke(android.app.Activity, android.content.Intent, 1)\n", Run("openfont"));
+        Assert.EndsWith("java.lang.Integer.TYPE\ncurrentActivity.getClass()\ngetClass.getMethod(startActivityForResult, android.content.Intent, TYPE)\n" +
+            "getMethod.invoke(currentActivity, android.content.Intent, 1)\n", Run("openfont"));
 
     [Fact]
     public void FramesAreDrawnEachWithItsTexture()

@@ -73,7 +73,7 @@ namespace HutongGames.PlayMaker.Actions
 					
 						// SimpleJSON's ToString gives JSON text, so string values keep their
 						// surrounding quotes and those are stripped.
-						if (!string.IsNullOrEmpty (N [i] ["Name"].ToString ()) && !IsAppInstalled (N [i] ["Package"].ToString().Replace("\"", string.Empty))) {
+						if (!string.IsNullOrEmpty (N [i] ["Name"].ToString ().Replace("\"", string.Empty)) && !IsAppInstalled (N [i] ["Package"].ToString().Replace("\"", string.Empty))) {
 
 						GameObject go = Object.Instantiate (prefabButton.Value, targetParent.Value.transform);
 						go.transform.parent = targetParent.Value.transform;
@@ -120,10 +120,10 @@ namespace HutongGames.PlayMaker.Actions
 		/// </summary>
 		public bool IsAppInstalled(string bundleID)
 		{
-            AndroidJavaClass up = new        AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            using AndroidJavaClass up = new        AndroidJavaClass("com.unity3d.player.UnityPlayer");
 
-			AndroidJavaObject ca = up.GetStatic<AndroidJavaObject>("currentActivity");
-			AndroidJavaObject packageManager = ca.Call<AndroidJavaObject>("getPackageManager");
+			using AndroidJavaObject ca = up.GetStatic<AndroidJavaObject>("currentActivity");
+			using AndroidJavaObject packageManager = ca.Call<AndroidJavaObject>("getPackageManager");
 			Debug.Log (" ********LaunchOtherApp ");
 			AndroidJavaObject launchIntent = null;
 			try
@@ -133,6 +133,7 @@ namespace HutongGames.PlayMaker.Actions
 			{
 				Debug.Log("exception"+e.Message);
 			}
+			launchIntent?.Dispose();
 
 			if (launchIntent == null)
 			{

@@ -17,7 +17,7 @@ namespace HutongGames.PlayMaker.Actions
         { 
             WWWForm vfrom = new WWWForm();
             vfrom.AddField("PackageID", packID.Value);
-            var www = UnityEngine.Networking.UnityWebRequest.Post(urlPost.Value, vfrom);
+            using var www = UnityEngine.Networking.UnityWebRequest.Post(urlPost.Value, vfrom);
              
             yield return www.Send(); 
             // Only transport errors reach failed; an HTTP error status still goes on to parsing.
