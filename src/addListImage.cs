@@ -46,11 +46,11 @@ public class addListImage : MonoBehaviour
         // m_Frames must be assigned first; a null list throws here.
         for (int i = 0; i < m_Frames.Count; i++)
         {
-            StartCoroutine(blabla(m_Frames[i]));
+            StartCoroutine(drawFrame(m_Frames[i]));
         }
     }
 
-    IEnumerator blabla(Texture2D tex)
+    IEnumerator drawFrame(Texture2D tex)
     {
         // Defers each draw to a later frame, so the plugin is not called inside the starting loop.
         yield return new WaitForSeconds(0);

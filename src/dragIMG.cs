@@ -12,7 +12,7 @@ public class dragIMG : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragH
         public GameObject  scaleOBJ;
 	public GameObject  rotateOBJ;
 	public GameObject  actionOBJ;
-	private int kountFingersDown;
+	private int countFingersDown;
 	private int currentFirstFinger = -1;    
 	private int currentSecondFinger = -1;   
 	private bool pinching;
@@ -26,16 +26,16 @@ public class dragIMG : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragH
 	}
 	private bool dragging = false;
 	private RectTransform m_DraggingPlane;
-	Vector3 oldPos;
-	Vector3 oldVal;
-	Vector3 gg;
+	Vector3 oldAngles;
+	Vector3 grabOffset;
+	Vector3 grabPoint;
 	private Coroutine clickRoutine;
 	public void OnBeginDrag (PointerEventData data) {
 		dragging = true;
-		if (RectTransformUtility.ScreenPointToWorldPointInRectangle (m_DraggingPlane, data.position, data.pressEventCamera, out gg)) {
+		if (RectTransformUtility.ScreenPointToWorldPointInRectangle (m_DraggingPlane, data.position, data.pressEventCamera, out grabPoint)) {
 			// Offset from the object to the touch point, so the picture keeps its grip point
 			// instead of jumping its centre under the finger.
-			oldVal = gg - transform.position;
+			grabOffset = grabPoint - transform.position;
 		}
 		startClick(  );
 	}
@@ -75,10 +75,10 @@ public class dragIMG : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragH
 
 		dragging = true;
 		Vector3 globalMousePos;
-		oldPos = transform.rotation.eulerAngles;
+		oldAngles = transform.rotation.eulerAngles;
 		if (RectTransformUtility.ScreenPointToWorldPointInRectangle (m_DraggingPlane, data.position, data.pressEventCamera, out globalMousePos)) {
 
-			transform.position = globalMousePos - oldVal;
+			transform.position = globalMousePos - grabOffset;
 			transform.rotation = m_DraggingPlane.rotation;
 
 		}
@@ -94,7 +94,7 @@ public class dragIMG : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragH
 			if (clickRoutine != null) {
 				StopCoroutine( clickRoutine );
 			}
-			clickRoutine = StartCoroutine( startClickok (  ) );
+			clickRoutine = StartCoroutine( pauseAfterTap (  ) );
 			if (GetComponent<PlayMakerFSM>()) {
 				GetComponent<PlayMakerFSM>().SendEvent("y");
 			}
@@ -105,7 +105,7 @@ public class dragIMG : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragH
 	void Update () {
 	}
 
-	IEnumerator startClickok (  ) {
+	IEnumerator pauseAfterTap (  ) {
 		startClick (  );
 		// Realtime wait, because scaled waits never finish while timeScale is 0.
 		yield return new WaitForSecondsRealtime( 3 );

@@ -14,13 +14,13 @@ public class fontCache : MonoBehaviour
 		cacheFontNow(GetComponent<Text>().text);
 	}
 
-	public void cacheFontNow(string ffont)
+	public void cacheFontNow(string fontText)
 	{
 		// The text is assigned inside the callback handed to FontUtils.GetPreCacheRoutine, not
 		// directly.
 		StartCoroutine(FontUtils.GetPreCacheRoutine(GetComponent<Text>(), delegate
 		{
-			GetComponent<Text>().text = ffont;
+			GetComponent<Text>().text = fontText;
 		}));
 	}
 }

@@ -50,18 +50,18 @@ public class fontSelector : MonoBehaviour
 		intent.Call<AndroidJavaObject>("setType", new object[1] { "application/*" });
 		// UnityPlayer.currentActivity is the activity that the Unity player runs in.
 		AndroidJavaObject currentActivity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
-		AndroidJavaObject integerObject = new AndroidJavaClass("java.lang.Integer").GetStatic<AndroidJavaObject>("TYPE");
+		AndroidJavaObject intClass = new AndroidJavaClass("java.lang.Integer").GetStatic<AndroidJavaObject>("TYPE");
 		AndroidJavaObject activityClass = currentActivity.Call<AndroidJavaObject>("getClass");
 		while (activityClass == null)
 		{
 		}
 		// startActivityForResult is found by reflection on the current activity's class.
-		AndroidJavaObject method = activityClass.Call<AndroidJavaObject>("getMethod", "startActivityForResult", intentClass, integerObject);
+		AndroidJavaObject method = activityClass.Call<AndroidJavaObject>("getMethod", "startActivityForResult", intentClass, intClass);
 		while (method == null)
 		{
 		}
 		// Request code 1 comes back to the activity's onActivityResult.
-		AndroidJavaObject result = method.Call<AndroidJavaObject>("invoke", currentActivity, intent, 1);
+		method.Call<AndroidJavaObject>("invoke", currentActivity, intent, 1);
 	}
 
 	private void DownloadFile()
