@@ -28,14 +28,13 @@ public class getlistFile : MonoBehaviour
 	{
 		if (Directory.Exists(Application.persistentDataPath.Replace("Android/data/film.dorvetor.legend.videomaker.brileno/files", "TextAnimated/")))
 		{
-			string[] getOld = Directory.GetFiles(Application.persistentDataPath.Replace("Android/data/film.dorvetor.legend.videomaker.brileno/files", "TextAnimated/"));
-			string[] array = getOld;
-			foreach (string oneTex in array)
+			string[] oldFiles = Directory.GetFiles(Application.persistentDataPath.Replace("Android/data/film.dorvetor.legend.videomaker.brileno/files", "TextAnimated/"));
+			foreach (string oldFile in oldFiles)
 			{
-				File.Copy(oneTex, Application.persistentDataPath + "/" + oneTex.Replace(Application.persistentDataPath.Replace("Android/data/film.dorvetor.legend.videomaker.brileno/files", "TextAnimated/"), string.Empty));
+				File.Copy(oldFile, Application.persistentDataPath + "/" + oldFile.Replace(Application.persistentDataPath.Replace("Android/data/film.dorvetor.legend.videomaker.brileno/files", "TextAnimated/"), string.Empty));
 				// Waits until the copy exists before the source is deleted.
-				yield return new WaitUntil(() => File.Exists(Application.persistentDataPath + "/" + oneTex.Replace(Application.persistentDataPath.Replace("Android/data/film.dorvetor.legend.videomaker.brileno/files", "TextAnimated/"), string.Empty)));
-				File.Delete(oneTex);
+				yield return new WaitUntil(() => File.Exists(Application.persistentDataPath + "/" + oldFile.Replace(Application.persistentDataPath.Replace("Android/data/film.dorvetor.legend.videomaker.brileno/files", "TextAnimated/"), string.Empty)));
+				File.Delete(oldFile);
 			}
 			Directory.Delete(Application.persistentDataPath.Replace("Android/data/film.dorvetor.legend.videomaker.brileno/files", "TextAnimated/"));
 		}

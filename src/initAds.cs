@@ -52,13 +52,13 @@ public class initAds : MonoBehaviour
 			// Pixels divided by dpi/160 give dp. For example, a 1080x1920 screen at 480 dpi is
 			// 360x640 dp. The top banner is 640/2.25 = 284 dp high, and the bottom one is 640/3 =
 			// 213 dp.
-			admob.Admob.Instance().showNativeBannerRelative(new admob.AdSize((int)((float)Screen.width / (Screen.dpi / 160f)), (int)((float)Screen.height / (Screen.dpi / 160f) / 2.25f)), admob.AdPosition.TOP_CENTER, 0, bannerID, "defaultNativeBanner");
+			admob.Admob.Instance().showNativeBannerRelative(new admob.AdSize((int)(Screen.width / (Screen.dpi / 160f)), (int)(Screen.height / (Screen.dpi / 160f) / 2.25f)), admob.AdPosition.TOP_CENTER, 0, bannerID, "defaultNativeBanner");
 		}
 		else
 		{
-			admob.Admob.Instance().showNativeBannerRelative(new admob.AdSize((int)((float)Screen.width / (Screen.dpi / 160f)), (int)((float)Screen.height / (Screen.dpi / 160f) / 3f)), admob.AdPosition.BOTTOM_CENTER, 0, bannerID, "defaultNativeBanner");
+			admob.Admob.Instance().showNativeBannerRelative(new admob.AdSize((int)(Screen.width / (Screen.dpi / 160f)), (int)(Screen.height / (Screen.dpi / 160f) / 3f)), admob.AdPosition.BOTTOM_CENTER, 0, bannerID, "defaultNativeBanner");
 		}
-		Debug.Log((int)((float)Screen.height / (Screen.dpi / 160f) / 3f));
+		Debug.Log((int)(Screen.height / (Screen.dpi / 160f) / 3f));
 	}
 
 	public void RemoveBanner()

@@ -12,24 +12,24 @@ public class loadspriteandcreat : MonoBehaviour
 	IEnumerator getResource()
 	{
 		yield return new WaitForEndOfFrame();
-		object[] listSP= Resources.LoadAll(inputFolder);
-		foreach(object o in listSP)
+		object[] assets= Resources.LoadAll(inputFolder);
+		foreach(object o in assets)
 		{
 			if(o!=null)
 			{
-				var NewTitle = Instantiate(prefabfab, transform) as GameObject;
+				var tile = Instantiate(prefabfab, transform);
 				// Assets that are not sprites cast to null, so the check below destroys their
 				// tile.
-				NewTitle.GetComponent<Image>().sprite = o as Sprite;
-				if(!NewTitle.GetComponent<Image>().sprite)
+				tile.GetComponent<Image>().sprite = o as Sprite;
+				if(!tile.GetComponent<Image>().sprite)
 				{
-					Destroy(NewTitle);
+					Destroy(tile);
 				}
 				else
 				{
-					NewTitle.transform.SetParent(gameObject.transform, true);//从上一级分层transform  复用抱住 UI 层次关系;
+					tile.transform.SetParent(gameObject.transform, true); // Keeps the UI hierarchy under this object.
 					// The label shows the source texture's name, not the sprite's own name.
-					NewTitle.GetComponentInChildren<Text>().text = NewTitle.GetComponent<Image>().sprite.texture.name;
+					tile.GetComponentInChildren<Text>().text = tile.GetComponent<Image>().sprite.texture.name;
 				}
 			 
 			}
