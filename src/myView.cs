@@ -50,10 +50,10 @@ public class myView : MonoBehaviour
     /// </summary>
     void init()
     {
-        bool tt = FsmVariables.GlobalVariables.GetFsmBool("square").Value;
-        float tt2 = FsmVariables.GlobalVariables.GetFsmFloat("screen").Value;
+        bool square = FsmVariables.GlobalVariables.GetFsmBool("square").Value;
+        float screen = FsmVariables.GlobalVariables.GetFsmFloat("screen").Value;
         if (rt) RenderTexture.ReleaseTemporary(rt);
-        if (!tt)
+        if (!square)
         {
 
             rt = RenderTexture.GetTemporary(1280, 720, 24);
@@ -67,7 +67,7 @@ public class myView : MonoBehaviour
             width = 1080;
             height = 1080;
         }
-        Debug.Log(tt2);
+        Debug.Log(screen);
 
         rt.autoGenerateMips = false;
         rt.useMipMap = false;
@@ -107,8 +107,8 @@ public class myView : MonoBehaviour
         // Detaches the camera before a new texture takes over the preview and the video output.
         cam.targetTexture = null;
         if (rt) RenderTexture.ReleaseTemporary(rt);
-        bool tt = FsmVariables.GlobalVariables.GetFsmBool("square").Value;
-        if (!tt)
+        bool square = FsmVariables.GlobalVariables.GetFsmBool("square").Value;
+        if (!square)
         {
 
             rt = RenderTexture.GetTemporary(800, 450, 24);
@@ -128,10 +128,10 @@ public class myView : MonoBehaviour
         vidPlayer.targetTexture = rt;
         m_Recorder.enabled = true;
         offRec.SetActive(false);
-        string pathth = FsmVariables.GlobalVariables.GetFsmString("pp").Value;
-        yield return pathth;
+        string videoPath = FsmVariables.GlobalVariables.GetFsmString("pp").Value;
+        yield return videoPath;
         vidPlayer.source = VideoSource.Url;
-        vidPlayer.url = pathth;
+        vidPlayer.url = videoPath;
         yield return vidPlayer.url;
         vidPlayer.Prepare();
         yield return new WaitForEndOfFrame();
@@ -148,7 +148,7 @@ public class myView : MonoBehaviour
         Debug.Log("saved");
 
         // Deletes the source video. OnFileSaved later overwrites "pp" with the GIF path.
-        File.Delete(pathth);
+        File.Delete(videoPath);
     }
 
     /// <summary>
@@ -212,11 +212,11 @@ public class myView : MonoBehaviour
         // After a one-second delay, an existing file is handed to Android's media scanner so the
         // gallery lists it. No MIME types or callback are passed.
         yield return new WaitForSeconds(1);
-        if (System.IO.File.Exists(localpath))
+        if (File.Exists(localpath))
         {
-            using (AndroidJavaClass UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            using (AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
             {
-                using (AndroidJavaObject currentActivity = UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
+                using (AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
                 {
                     using (AndroidJavaObject context = currentActivity.Call<AndroidJavaObject>("getApplicationContext"))
                     {
@@ -240,4 +240,4 @@ public class myView : MonoBehaviour
     {
     }
 
-};
+}

@@ -65,26 +65,26 @@ namespace HutongGames.PlayMaker.Actions
 					Debug.Log (request.downloadHandler.text);
 
 
-					var N = JSON.Parse (request.downloadHandler.text);
+					var apps = JSON.Parse (request.downloadHandler.text);
 
 
-					for (int i = 0; i < N.Count; i++) {
+					for (int i = 0; i < apps.Count; i++) {
 					
 					
 						// SimpleJSON's ToString gives JSON text, so string values keep their
 						// surrounding quotes and those are stripped.
-						if (!string.IsNullOrEmpty (N [i] ["Name"].ToString ().Replace("\"", string.Empty)) && !IsAppInstalled (N [i] ["Package"].ToString().Replace("\"", string.Empty))) {
+						if (!string.IsNullOrEmpty (apps [i] ["Name"].ToString ().Replace("\"", string.Empty)) && !IsAppInstalled (apps [i] ["Package"].ToString().Replace("\"", string.Empty))) {
 
-						GameObject go = Object.Instantiate (prefabButton.Value, targetParent.Value.transform);
-						go.transform.parent = targetParent.Value.transform;
-						go.GetComponent<PlayMakerFSM> ().FsmVariables.GetFsmString ("nme").Value = N [i] ["Name"].ToString().Replace("\"", string.Empty);
-						go.GetComponent<PlayMakerFSM> ().FsmVariables.GetFsmString ("des").Value = N [i] ["Description"].ToString().Replace("\"", string.Empty);
-						go.GetComponent<PlayMakerFSM> ().FsmVariables.GetFsmString ("ico").Value = N [i] ["Icon"].ToString().Replace("\"", string.Empty);
-							go.GetComponent<PlayMakerFSM> ().FsmVariables.GetFsmString ("pkg").Value = N [i] ["Package"].ToString().Replace("\"", string.Empty);
+						GameObject button = Object.Instantiate (prefabButton.Value, targetParent.Value.transform);
+						button.transform.parent = targetParent.Value.transform;
+						button.GetComponent<PlayMakerFSM> ().FsmVariables.GetFsmString ("nme").Value = apps [i] ["Name"].ToString().Replace("\"", string.Empty);
+						button.GetComponent<PlayMakerFSM> ().FsmVariables.GetFsmString ("des").Value = apps [i] ["Description"].ToString().Replace("\"", string.Empty);
+						button.GetComponent<PlayMakerFSM> ().FsmVariables.GetFsmString ("ico").Value = apps [i] ["Icon"].ToString().Replace("\"", string.Empty);
+							button.GetComponent<PlayMakerFSM> ().FsmVariables.GetFsmString ("pkg").Value = apps [i] ["Package"].ToString().Replace("\"", string.Empty);
 						// Yielding a plain object waits one frame before the "y" events are sent
 						// to the new button and the parent.
-						yield return go;
-							go.GetComponent<PlayMakerFSM> ().SendEvent ("y");
+						yield return button;
+							button.GetComponent<PlayMakerFSM> ().SendEvent ("y");
 							targetParent.Value.GetComponent<PlayMakerFSM> ().SendEvent ("y");
 							
 						
@@ -120,10 +120,10 @@ namespace HutongGames.PlayMaker.Actions
 		/// </summary>
 		public bool IsAppInstalled(string bundleID)
 		{
-            using AndroidJavaClass up = new        AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            using AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 
-			using AndroidJavaObject ca = up.GetStatic<AndroidJavaObject>("currentActivity");
-			using AndroidJavaObject packageManager = ca.Call<AndroidJavaObject>("getPackageManager");
+			using AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+			using AndroidJavaObject packageManager = currentActivity.Call<AndroidJavaObject>("getPackageManager");
 			Debug.Log (" ********LaunchOtherApp ");
 			AndroidJavaObject launchIntent = null;
 			try

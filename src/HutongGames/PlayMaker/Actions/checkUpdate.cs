@@ -15,9 +15,9 @@ namespace HutongGames.PlayMaker.Actions
 
         private IEnumerator checkversion()
         { 
-            WWWForm vfrom = new WWWForm();
-            vfrom.AddField("PackageID", packID.Value);
-            using var www = UnityEngine.Networking.UnityWebRequest.Post(urlPost.Value, vfrom);
+            WWWForm form = new WWWForm();
+            form.AddField("PackageID", packID.Value);
+            using var www = UnityWebRequest.Post(urlPost.Value, form);
              
             yield return www.Send(); 
             // Only transport errors reach failed; an HTTP error status still goes on to parsing.
@@ -29,8 +29,8 @@ namespace HutongGames.PlayMaker.Actions
             {
                 // An unparsable or empty reply gives 0, which leads to noUpdate rather than failed
                 // whenever versionOld is above 0.
-                Int32.TryParse(www.downloadHandler.text, out int pOut);
-                versionNew.Value = pOut;
+                Int32.TryParse(www.downloadHandler.text, out int version);
+                versionNew.Value = version;
                 Debug.Log(www.downloadHandler.text +" "+versionNew.Value);
                 yield return versionNew.Value;
                 // Equal versions count as current.
