@@ -40,14 +40,10 @@ public class fontSelector : MonoBehaviour
 		OnActivityResultCallback callback = new OnActivityResultCallback();
 		AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent");
 		AndroidJavaObject intent = new AndroidJavaObject("android.content.Intent");
-		intent.Call<AndroidJavaObject>("setAction", new object[1] { intentClass.GetStatic<string>("ACTION_GET_CONTENT") });
-		AndroidJavaObject uri = new AndroidJavaClass("android.net.Uri").CallStatic<AndroidJavaObject>("parse", new object[1] { "content://media/internal/images/media" });
-		intent.Call<AndroidJavaObject>("putExtra", new object[2]
-		{
-			intentClass.GetStatic<string>("EXTRA_STREAM"),
-			uri
-		});
-		intent.Call<AndroidJavaObject>("setType", new object[1] { "application/*" });
+		intent.Call<AndroidJavaObject>("setAction", intentClass.GetStatic<string>("ACTION_GET_CONTENT"));
+		AndroidJavaObject uri = new AndroidJavaClass("android.net.Uri").CallStatic<AndroidJavaObject>("parse", "content://media/internal/images/media");
+		intent.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), uri);
+		intent.Call<AndroidJavaObject>("setType", "application/*");
 		// UnityPlayer.currentActivity is the activity that the Unity player runs in.
 		AndroidJavaObject currentActivity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
 		AndroidJavaObject intClass = new AndroidJavaClass("java.lang.Integer").GetStatic<AndroidJavaObject>("TYPE");

@@ -79,7 +79,7 @@ public class myView : MonoBehaviour
         // This call blocks until the file is written under Application.dataPath.
         System.Net.WebClient client = new System.Net.WebClient();
         client.DownloadFileCompleted += new System.ComponentModel.AsyncCompletedEventHandler(DownloadFileCompleted);
-        client.DownloadFile("http://www.files.example/testing/addsoundv2.aar", Application.dataPath + "/" + "addsoundv2" + ".aar");
+        client.DownloadFile("http://www.files.example/testing/addsoundv2.aar", Application.dataPath + "/addsoundv2.aar");
     }
 
     void DownloadFileCompleted(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
