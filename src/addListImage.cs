@@ -37,8 +37,7 @@ public class addListImage : MonoBehaviour
 
     private void Start()
     {
-        m_Thread = new Thread(Runnow);
-        // StartCoroutine is main-thread only, so the frames are queued here rather than on m_Thread.
+        // StartCoroutine is main-thread only, so the frames are queued here, not on a worker thread.
         Runnow();
     }
     void Runnow()
